@@ -91,9 +91,9 @@ namespace Player
             var dolphin = Engine.FindAll<DolphinController>().FirstOrDefault();
             if (dolphin != null && dolphin.RigidBody != null)
             {
-                screen.AppendFormat("Dolphin at {0} facing {1} speed {2:F1}{3}{4}{5}\n",
-                    dolphin.transform.position, dolphin.transform.forward, dolphin.RigidBody.velocity.magnitude,
-                    dolphin.IsUnderwater ? " underwater" : " above water",
+                screen.AppendFormat("Dolphin at {0} facing {1} speed {2:F1} tail {3:F1}{4}{5}{6}\n",
+                    dolphin.transform.position, dolphin.transform.forward, dolphin.RigidBody.velocity.magnitude, dolphin.DolphinAnimator.speed,
+                    dolphin.IsUnderwater ? ", underwater" : ", above water",
                     dolphin.SonarRings.isPlaying ? ", sonar rings" : string.Empty,
                     dolphin.SplashEffect.isPlaying ? ", splash" : string.Empty);
                 // The splash is a one-shot effect: shown once, then it has played.

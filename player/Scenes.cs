@@ -187,6 +187,9 @@ namespace Player
                 Sphere(part, 0.8f, true);
             }
 
+            // The shark steers by its mouth, so a chase ends with the dolphin in its jaws.
+            sharkNavigator.ReferencePoint = GameObject.Find("Mouth").transform;
+
             return shark;
         }
 

@@ -48,7 +48,9 @@ namespace Tests
             }
 
             Assert.Equal(AIStates.Dead, shark.StateManager.State);
+            var sharkHeight = shark.transform.position.y;
             Assert.Contains("The shark is dead!", Do("1"));
+            Assert.True(shark.transform.position.y < sharkHeight);
 
             Tap("F", 2);
             Tap("LeftShift", 2);
@@ -63,9 +65,14 @@ namespace Tests
                 Do("10");
             }
 
-            Steer(() => new Vector3(0, 5, 110));
-            Tap("W", 2);
-            var won = Do("60");
+            var won = string.Empty;
+            for (var i = 0; i < 20 && !won.Contains("SpecialMessage: You won this level!"); i++)
+            {
+                Steer(() => new Vector3(0, 5, 110));
+                Tap("W", 1);
+                won = Do("5");
+            }
+
             Assert.Contains("SpecialMessage: You won this level!", won);
             Assert.Contains("[Overlay]", Do("1 Escape", "1"));
         }
