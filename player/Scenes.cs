@@ -179,16 +179,13 @@ namespace Player
             sharkStatistics.MaxHealth = 100;
             sharkStatistics.DamagingVelocity = 8;
             sharkStatistics.StunDuration = 150;
-            foreach (var (name, z) in new[] { ("Mouth", 1.5f), ("Critical", 0f), ("Normal", -1.5f) })
+            foreach (var (name, z) in new[] { ("Mouth", 1f), ("Critical", 0f), ("Normal", -1.5f) })
             {
                 var part = Make(name, new Vector3(0, 0, z), shark.transform);
                 part.tag = "Enemy";
                 part.AddComponent<Hitbox>().Name = name;
                 Sphere(part, 0.8f, true);
             }
-
-            // The shark steers by its mouth, so a chase ends with the dolphin in its jaws.
-            sharkNavigator.ReferencePoint = GameObject.Find("Mouth").transform;
 
             return shark;
         }
