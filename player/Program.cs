@@ -89,7 +89,7 @@ namespace Player
             screen.AppendFormat("== {0}  t={1:F2}s\n", Engine.SceneName, Time.time);
 
             var dolphin = Engine.FindAll<DolphinController>().FirstOrDefault();
-            if (dolphin != null && dolphin.RigidBody != null)
+            if (dolphin != null)
             {
                 screen.AppendFormat("Dolphin at {0} facing {1} speed {2:F1} tail {3:F1}{4}{5}{6}\n",
                     dolphin.transform.position, dolphin.transform.forward, dolphin.RigidBody.velocity.magnitude, dolphin.DolphinAnimator.speed,
@@ -107,11 +107,10 @@ namespace Player
             {
                 var statistics = shark.GetComponent<SharkStatisticsManager>();
                 screen.AppendFormat("Shark {0} health {1:F0} at {2}\n",
-                    shark.StateManager == null ? "-" : shark.StateManager.State.ToString(),
-                    statistics.Health == null ? 0 : statistics.Health.Value, shark.transform.position);
+                    shark.StateManager.State, statistics.Health.Value, shark.transform.position);
             }
 
-            foreach (var sonarable in Engine.FindAll<Sonarable>().Where(s => s.Material != null))
+            foreach (var sonarable in Engine.FindAll<Sonarable>())
             {
                 var light = sonarable.GetComponent<Light>();
                 screen.AppendFormat("{0} ({1}) colour {2}{3}\n", sonarable.name, sonarable.Interest, sonarable.Material.color,
