@@ -110,6 +110,11 @@ namespace Player
                     shark.StateManager.State, statistics.Health.Value, shark.transform.position);
             }
 
+            foreach (var salmon in Engine.FindAll<Nomable>())
+            {
+                screen.AppendFormat("{0} at {1}\n", salmon.name, salmon.transform.position);
+            }
+
             foreach (var sonarable in Engine.FindAll<Sonarable>())
             {
                 var light = sonarable.GetComponent<Light>();

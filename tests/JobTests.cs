@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Assets.Scripts.Common;
 using Assets.Scripts.Intelligences;
@@ -150,22 +151,30 @@ namespace Tests
             Open("Sandbox");
             var school = Find<FishIntelligence>();
             Assert.Equal(3, Engine.FindAll<Nomable>().Count(n => n.transform.parent == school.transform));
-            Do("400");
+            var screen = Do("400");
             Assert.True(school.transform.position.x < -15.5f && school.transform.position.z > 24.5f);
 
             var health = Dolphin.GetComponent<DolphinStatisticsManager>().Health;
             health.Decrease(60);
-            for (var i = 0; i < 40 && Engine.FindAll<Nomable>().Count() == 3; i++)
+            for (var i = 0; i < 40 && Salmon(screen).Length == 3; i++)
             {
-                var salmon = Find<Nomable>().transform;
-                Steer(() => salmon.position);
+                var salmon = Salmon(screen)[0];
+                Steer(() => salmon);
                 Tap("W", 1);
-                Do("10");
+                screen = Do("10");
             }
 
-            var eaten = 3 - Engine.FindAll<Nomable>().Count();
+            var eaten = 3 - Salmon(screen).Length;
             Assert.InRange(eaten, 1, 3);
             Assert.Equal(40f + 20 * eaten, health.Value);
+        }
+
+        /// <summary>The salmon positions the screen prints.</summary>
+        private static Vector3[] Salmon(string screen)
+        {
+            return screen.Split('\n').Where(l => l.StartsWith("Salmon(Clone) at ("))
+                .Select(l => l.Substring(18, l.Length - 19).Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray())
+                .Select(v => new Vector3(v[0], v[1], v[2])).ToArray();
         }
 
         [Fact]
