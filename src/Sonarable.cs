@@ -27,6 +27,7 @@ public class Sonarable : MonoBehaviour
 
     Color colorBackup;
     Texture textureBackup;
+    bool isBackedUp;
     // Use this for initialization
     void Start()
     {
@@ -40,11 +41,12 @@ public class Sonarable : MonoBehaviour
     void Update()
     {
         // Backups are taken on press and restored on release. Restoring only happens if Vision is
-        // still the active ability at release.
+        // still the active ability at release and the backups were taken.
         if (Input.GetKeyDown(KeyCode.LeftShift) && IsSonarVisionSkillActive)
         {
             this.colorBackup = this.Material.color;
             this.textureBackup = this.Material.mainTexture;
+            this.isBackedUp = true;
 
             // The texture is cleared so the flat highlight colour shows.
             this.Material.mainTexture = null;
@@ -53,10 +55,11 @@ public class Sonarable : MonoBehaviour
             this.ActivateInterestHallo();
         }
 
-        if (Input.GetKeyUp(KeyCode.LeftShift) && IsSonarVisionSkillActive)
+        if (Input.GetKeyUp(KeyCode.LeftShift) && IsSonarVisionSkillActive && this.isBackedUp)
         {
             this.Material.color = colorBackup;
             this.Material.mainTexture = textureBackup;
+            this.isBackedUp = false;
 
             this.DeactivateInterestHallo();
         }

@@ -225,6 +225,17 @@ namespace Tests
             Assert.Equal(AIStates.Dead, shark.Intelligence.StateManager.State);
             Assert.Equal(1, kills);
             Assert.False(shark.SharkRigidbody.isKinematic);
+
+            // The shock wave held on the dead shark stuns neither it nor the living shark behind it.
+            var other = ((GameObject)UnityEngine.Object.Instantiate(shark.gameObject, shark.transform.position + new Vector3(0, 0, 20), Quaternion.identity)).GetComponent<SharkIntelligence>();
+            Tap("F", 2);
+            Dolphin.RigidBody.velocity = new Vector3();
+            Dolphin.RigidBody.position = shark.transform.position - new Vector3(0, 0, 5);
+            Dolphin.RigidBody.rotation = Quaternion.identity;
+            Do("5 LeftShift");
+            Assert.Equal(AIStates.Dead, shark.Intelligence.StateManager.State);
+            Assert.Equal(1, kills);
+            Assert.NotEqual(AIStates.Stunned, other.StateManager.State);
         }
 
         [Fact]

@@ -151,6 +151,13 @@ namespace Assets.Scripts
 			{
 				data.AbilitySwitchKeyPressed = true;
 			}
+
+			// A press that no fixed update has applied yet is carried into the new snapshot.
+			if (this.lastUpdateInputData != null && !this.lastUpdateInputData.IsProccessed)
+			{
+				data.TailTrustKeyPressed |= this.lastUpdateInputData.TailTrustKeyPressed;
+				data.AbilitySwitchKeyPressed |= this.lastUpdateInputData.AbilitySwitchKeyPressed;
+			}
 				
 			this.lastUpdateInputData = data;
 		}

@@ -62,9 +62,8 @@ namespace Assets.Scripts.Challenges
             }
             else
             {
-                // The shown speed is read from the dolphin now, so it can differ from the value
-                // that was tested.
-                this.HudManager.AddMessage(string.Format("Your speed is {0}. Try harder!", this.DolphinController.RigidBody.velocity.magnitude));
+                // The shown speed is the one that was tested.
+                this.HudManager.AddMessage(string.Format("Your speed is {0}. Try harder!", e.Velocity.magnitude));
             }
 
         }

@@ -36,7 +36,8 @@ namespace Assets.Scripts.Challenges
         {
             base.OnInit();
 
-            // Subscribed during init, so stats events count even before this challenge is active.
+            // Subscribed during init, so hurt and stun show on the HUD even before this challenge
+            // is active.
             this.SharkStatistics.SharkHurt += this.SharkStatistics_SharkHurt;
             this.SharkStatistics.SharkKilled += SharkStatistics_SharkKilled;
             this.SharkStatistics.SharkStunned += SharkStatistics_SharkStunned;
@@ -50,7 +51,12 @@ namespace Assets.Scripts.Challenges
 
         private void SharkStatistics_SharkKilled(object sender, EventArgs e)
         {
-            // No IsActive check, so killing the shark early completes this challenge out of turn.
+            // Counts only while this challenge is active and not yet done.
+            if (this.IsSuccessfullyDone || !this.IsActive)
+            {
+                return;
+            }
+
             this.OnSuccessfulyDone();
         }
 

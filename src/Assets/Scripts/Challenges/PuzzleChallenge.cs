@@ -56,8 +56,13 @@ namespace Assets.Scripts.Challenges
 
         protected override void OnSuccessfulyDone()
         {
-            // Raises the gate 6 units along its own up axis; a second success would raise it
-            // again.
+            // Only the first success counts.
+            if (this.IsSuccessfullyDone)
+            {
+                return;
+            }
+
+            // Raises the gate 6 units along its own up axis.
             this.Gate.transform.Translate(Vector3.up * 6f);
             base.OnSuccessfulyDone();
         }

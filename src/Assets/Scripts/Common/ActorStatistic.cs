@@ -63,9 +63,8 @@ namespace Assets.Scripts.Common
 		            return 0f;
 	            }
 
-                // The value is not offset by MinValue, so this is a true fraction only when
-                // MinValue is 0: e.g. 50 of 0..100 gives 0.5.
-                var result = this._value / denominator;
+                // The value is offset by MinValue: e.g. 50 of 0..100 gives 0.5, 75 of 50..100 too.
+                var result = (this._value - this.MinValue) / denominator;
 
                 // Tiny and negative results read as zero.
                 return result < 0.0001 ? 0 : result;

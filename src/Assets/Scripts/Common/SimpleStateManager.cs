@@ -38,10 +38,11 @@ namespace Assets.Scripts.Common
         {
             if (oldState != this.State)
             {
+                var reportedState = this.State;
                 OnStateChange();
-                // Recorded after the handler runs, so a handler that assigns State again triggers
-                // a second change on the next call.
-                oldState = this.State;
+                // Recorded as the state that was reported, so a handler that assigns State again
+                // triggers a second change on the next call.
+                oldState = reportedState;
             }
 
             // InState fires every call, including the one that reported a change.

@@ -31,9 +31,10 @@ namespace Assets.Scripts.Statistics
             {
                 RaycastHit sonarHit;
                 // Ray from the dolphin's SonarRings along its forward axis. Only the first
-                // collider hit decides, so anything in between blocks it.
+                // collider hit decides, so anything in between blocks it, and it must belong to
+                // this shark.
                 bool isSonarHitting = Physics.Raycast(new Ray(this.DolphinController.SonarRings.transform.position, this.DolphinController.SonarRings.transform.forward), out sonarHit);
-                return isSonarHitting && sonarHit.collider.gameObject.tag == "Enemy";
+                return isSonarHitting && sonarHit.collider.gameObject.tag == "Enemy" && sonarHit.collider.attachedRigidbody == this.SharkRigidbody;
             }
         }
 
@@ -128,9 +129,9 @@ namespace Assets.Scripts.Statistics
                 }
             }
 
-            // Reapplied every frame while the shockwave sonar is active and hits an Enemy, which
-            // keeps StunProgress full.
-            if (DolphinController.AbilityCollection.ActiveAbility.Type == SonarAbilityType.ShockWave && DolphinController.IsSonarActive && IsInSonarRange)
+            // Reapplied every frame while the shockwave sonar is active and hits this living
+            // shark, which keeps StunProgress full.
+            if (Intelligence.StateManager.State != AIStates.Dead && DolphinController.AbilityCollection.ActiveAbility.Type == SonarAbilityType.ShockWave && DolphinController.IsSonarActive && IsInSonarRange)
             {
                 OnSharkStunned();
             }
